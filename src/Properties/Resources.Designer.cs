@@ -48,11 +48,12 @@ namespace Leap_v1.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Gestures {0}&lt;{1}&gt;
+        ///   Looks up a localized string similar to &lt;Gestures&gt;{0}&lt;{1}&gt;
         ///			{0}&lt;Name&gt;{2}&lt;/Name&gt;
         ///			{0}&lt;DeviceType&gt;{3}&lt;/DeviceType&gt;
         ///			{0}&lt;TimeStamp&gt;{4}&lt;/TimeStamp&gt;
-        ///&lt;/{1}&gt;.
+        ///&lt;/{1}&gt;
+        ///&lt;/Gestures&gt;.
         /// </summary>
         internal static string fileInfoGest {
             get {
@@ -79,7 +80,7 @@ namespace Leap_v1.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Gestures {0}&lt;{1}&gt;.
+        ///   Looks up a localized string similar to &lt;Gestures&gt;{0}&lt;{1}&gt;.
         /// </summary>
         internal static string gesturesElements {
             get {
