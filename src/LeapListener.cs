@@ -295,15 +295,16 @@ namespace Leap_v1
                             // until the next Load replaces the document.
                             if (!FrmMain.pathGestFileName.Equals(""))
                             {
-                                StreamWriter SW;
                                 // CreateText truncates the file, so the file holds the whole
-                                // document rewritten each frame. If an exception happens before
-                                // Close, the file can be left truncated and the writer left
-                                // unclosed.
-                                SW = File.CreateText(FrmMain.pathGestFileName);
-                                xmlLMDoc.Save(SW);
-                                SW.Flush();
-                                SW.Close();
+                                // document rewritten each frame. If saving throws, the using
+                                // block still closes the writer, but the file can be left cut
+                                // short.
+                                using (StreamWriter SW = File.CreateText(FrmMain.pathGestFileName))
+                                {
+                                    xmlLMDoc.Save(SW);
+                                    SW.Flush();
+                                    SW.Close();
+                                }
                             }
                         }
                         catch (Exception ex)
